@@ -188,12 +188,14 @@ public class Host
 		fsm.AddState("LoadLevel", new StateLoadLevel());
 		fsm.AddState("Reset", new StateReset());
 		foreach (var (from, to) in new[] { ("Init", "Wait"), ("Wait", "Lobby"), ("Lobby", "Introduction"), ("Introduction", "Countdown"),
-			("Countdown", "Level"), ("Won", "LoadLevel"), ("LoadLevel", "Introduction"), ("Lost", "Reset"), ("Reset", "Lobby") })
+			("Countdown", "Level"), ("LoadLevel", "Introduction"), ("Lost", "Reset"), ("Reset", "Lobby") })
 		{
 			fsm.AddTransition(from, to, "Continue");
 		}
 		fsm.AddTransition("Level", "Won", "Continue", "Won", true);
 		fsm.AddTransition("Level", "Lost", "Continue", "Won", false);
+		fsm.AddTransition("Won", "Reset", "Continue", "LastLevel", true);
+		fsm.AddTransition("Won", "LoadLevel", "Continue", "LastLevel", false);
 	}
 
 	static void MakeSpike(string name, float x, float z, GameObject level)
@@ -201,6 +203,7 @@ public class Host
 		var spike = Make(name, x, z, level);
 		spike.AddComponent<Animator>();
 		spike.AddComponent<AudioSource>();
+		Add<BoxCollider>(spike, "isTrigger", true);
 		Add<Spike>(spike, "warnSound", new AudioClip("warn"), "upSound", new AudioClip("up"));
 	}
 

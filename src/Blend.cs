@@ -23,9 +23,7 @@ public class Blend : MonoBehaviour {
 		var deltaTime = 0f;
 		while (deltaTime < _shutterTime)
 		{
-			// The step grows with elapsed time rather than frame time, so the fade speeds up; the
-			// final assignment below pins the end value.
-			_shutter.alpha += (1 / _shutterTime) * deltaTime;
+			_shutter.alpha += (1 / _shutterTime) * Time.deltaTime;
 			deltaTime+= Time.deltaTime;
 			yield return null;
 		}
@@ -43,7 +41,7 @@ public class Blend : MonoBehaviour {
 		var deltaTime = 0f;
 		while (deltaTime < _shutterTime)
 		{
-			_shutter.alpha -= (1 / _shutterTime) * deltaTime;
+			_shutter.alpha -= (1 / _shutterTime) * Time.deltaTime;
 			deltaTime += Time.deltaTime;
 			yield return null;
 		}
@@ -59,7 +57,7 @@ public class Blend : MonoBehaviour {
 		var deltaTime = 0f;
 		while (deltaTime < _shutterTime)
 		{
-			_shutter.alpha -= (1 / _shutterTime) * deltaTime;
+			_shutter.alpha -= (1 / _shutterTime) * Time.deltaTime;
 			deltaTime += Time.deltaTime;
 			yield return null;
 		}

@@ -36,8 +36,8 @@ public class Gate : MonoBehaviour {
 	public void Close()
 	{
 		_anim.SetBool("opened", false);
-		// The close clip is assigned but not played here.
 		audio.clip = closeSound;
+		audio.Play();
 		foreach (var item in _colliders)
 		{
 			item.enabled = true;

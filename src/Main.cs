@@ -137,8 +137,8 @@ public class Main : MonoBehaviour {
 
 		_activeLevel = _levels[0];
 		_activeLevel.SceneObject.SetActive(true);
-		// Stays 0 so the next LoadLevel loads _levels[0] again and then moves to index 1.
-		_levelIndex = 0;
+		// Level 1 is shown, so the next LoadLevel loads the level after it.
+		_levelIndex = 1;
 
 		yield return new WaitForSeconds(0.5f);
 		yield return blend.BlendOut();
@@ -218,6 +218,7 @@ public class Main : MonoBehaviour {
 
 		// Checked again after the loop so a win in the last frame still counts.
 		_fsm.SetBool("Won", WinningCondition());
+		_fsm.SetBool("LastLevel", _levelIndex == _levels.Count);
 		_fsm.SetTrigger("Continue");
 	}
 
@@ -240,8 +241,8 @@ public class Main : MonoBehaviour {
 		}
 
 		FindObjectOfType<Gate>().Close();
-		// Post-increment: loads the current index, then points at the next one; running past the
-		// last level throws.
+		// Post-increment: loads the current index, then points at the next one; after the last
+		// level the state machine resets instead (see "LastLevel").
 		_activeLevel = _levels[_levelIndex++];
 		_activeLevel.SceneObject.SetActive(true);
 

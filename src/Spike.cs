@@ -50,6 +50,14 @@ public class Spike : MonoBehaviour {
 		StartCoroutine(Loop());
 	}
 
+	void OnTriggerEnter(Collider collision)
+	{
+		var player = collision.gameObject.GetComponent<Player>();
+
+		if (player != null)
+			player.Die();
+	}
+
 	public void Stop()
 	{
 		// Also stops audio so a looping warning does not keep playing after the level ends.

@@ -5,7 +5,10 @@ public class StateWon : StateMachineBehaviour
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
 		var ui = FindObjectOfType<UI>();
-		ui.WonLevel();
+		if (animator.GetBool("LastLevel"))
+			ui.WonGame();
+		else
+			ui.WonLevel();
 	}
 
 	public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

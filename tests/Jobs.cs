@@ -20,7 +20,18 @@ public class StartUpTests : Play
 		Assert.DoesNotContain("Gate open", lobby);
 	}
 
+	[Fact]
+	public void ShutterFadesEvenlyOverItsTime()
+	{
+		Do("wait 1.27");
+		Assert.InRange(Find<CanvasGroup>().alpha, 0.4f, 0.6f);
+	}
 
+	[Fact]
+	public void ClosingTheGatePlaysItsCloseSound()
+	{
+		Assert.Contains("Gate plays close", Do("wait 2"));
+	}
 }
 
 public class LobbyTests : Play
@@ -128,6 +139,21 @@ public class LevelTests : Play
 		Assert.Contains("Bolt gone", Do("wait 5"));
 	}
 
+	[Fact]
+	public void SpikeKillsAPlayerWhoWalksBackInThroughTheEntrance()
+	{
+		ToLevel(1);
+		var player = Players()[0];
+		Assert.Contains("Player 1 plays death", Stand(player, Find<Spike>()));
+		var back = Do("wait 0.45");
+		Assert.Contains("Entrance hidden", back);
+		Assert.Contains(back, l => l.StartsWith("Player 1 at (0.4, 0.0, -5."));
+		var walkedIn = Do("wait 1");
+		Assert.Contains("Entrance shown", walkedIn);
+		Assert.Contains("Player 1 at (0.4, 0.0, -2.5) facing 180", walkedIn);
+		Do("axis Player1Horizontal 1", "wait 0.2");
+		Assert.True(player.transform.position.x > 1);
+	}
 }
 
 public class SpotTests : Play
@@ -168,6 +194,21 @@ public class EndTests : Play
 		Assert.Contains(next, l => l.EndsWith("light hidden"));
 	}
 
+	[Fact]
+	public void WinningTheLastLevelShowsTheWonGameScreenThenStartsAgainAtLevelOne()
+	{
+		ToLevel(1);
+		WinLevel();
+		Do("press a", "wait 4");
+		var won = Stand(Players()[0], Find<Main>().WinningSpots[0]);
+		Assert.Contains("Won game shown", won);
+		Assert.DoesNotContain("Won level shown", won);
+		var again = Do("press a", "wait 2.5");
+		Assert.Contains("state Lobby", again);
+		Assert.Contains("Player 1 gone", again);
+		Assert.Contains("Level 2 hidden", again);
+		Assert.Contains("Level 1 shown", again);
+	}
 
 	[Fact]
 	public void TimeOutLosesAndAnyKeyReturnsToAnEmptyLobby()
@@ -183,4 +224,12 @@ public class EndTests : Play
 		Assert.Contains("Main plays join", Do("press joystick 1 button 0"));
 	}
 
+	[Fact]
+	public void AfterALossWinningLevelOneLoadsLevelTwo()
+	{
+		ToLevel(1);
+		Do("wait 30", "press a", "wait 2");
+		ToLevel(1);
+		Assert.Contains("Level 2 shown", WinLevel());
+	}
 }
