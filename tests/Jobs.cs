@@ -217,6 +217,8 @@ public class EndTests : Play
 		var lost = Do("wait 30");
 		Assert.Contains("state Lost", lost);
 		Assert.Contains("Lost shown", lost);
+		// Control and traps have stopped: a whole spike cycle with the stick held changes nothing.
+		Assert.Empty(Do("axis Player1Vertical 1", "wait 12"));
 		var lobby = Do("press a", "wait 2");
 		Assert.Contains("state Lobby", lobby);
 		Assert.Contains("Player 1 gone", lobby);
