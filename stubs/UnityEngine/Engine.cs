@@ -95,6 +95,7 @@ namespace UnityEngine
 			{
 				_doomed.Remove(item);
 				item.target.destroyed = true;
+				// Out of the scene as a prefab is; destroyed, it no longer counts as shown.
 				Prefab(item.target);
 				Prune();
 			}
