@@ -136,7 +136,7 @@ public class Host
 		for (var i = 1; i <= 4; i++)
 		{
 			var player = Make("Player " + i);
-			player.AddComponent<Rigidbody>();
+			Add<Rigidbody>(player, "constraints", RigidbodyConstraints.FreezeRotation);
 			player.AddComponent<BoxCollider>();
 			player.AddComponent<AudioSource>();
 			Make(player.name + " model", 0, 0, player).AddComponent<Animator>();

@@ -15,6 +15,11 @@ public class Player : MonoBehaviour {
 	/// Captured in Awake, so Reset returns the player to where it was spawned.
 	/// </summary>
 	private Vector3 _startPosition;
+	/// <summary>
+	/// Captured in Awake, so a death sequence stopped halfway leaves the body as it was spawned.
+	/// </summary>
+	private Quaternion _startRotation;
+	private RigidbodyConstraints _constraints;
 	private Rigidbody _body;
 	private Animator _anim;
 	[SerializeField]
@@ -31,8 +36,12 @@ public class Player : MonoBehaviour {
 
 	public void DisableControl()
 	{
-		// Stops a running death sequence as well as movement.
+		// Stops a running death sequence as well as movement, and gives the body back its spawn
+		// constraints, rotation and collision.
 		StopAllCoroutines();
+		_body.constraints = _constraints;
+		transform.rotation = _startRotation;
+		EnableCollision();
 		audio.Stop();
 		_body.velocity = Vector3.zero;
 		_anim.SetFloat("vel", 0);
@@ -112,6 +121,8 @@ public class Player : MonoBehaviour {
 		_body = GetComponent<Rigidbody>();
 		_anim = GetComponentInChildren<Animator>();
 		_startPosition = transform.position;
+		_startRotation = transform.rotation;
+		_constraints = _body.constraints;
 		audio = GetComponent<AudioSource>();
 	}
 

@@ -195,6 +195,19 @@ public class EndTests : Play
 	}
 
 	[Fact]
+	public void WinningWhileAPlayerDiesGivesItsBodyBackForTheNextLevel()
+	{
+		ToLevel(1);
+		var player = Players()[0];
+		Stand(player, Find<Spike>());
+		Assert.Contains("state Won", Stand(player, Find<Main>().WinningSpots[0]));
+		Do("press a", "wait 4");
+		var body = player.GetComponent<Rigidbody>();
+		Assert.Equal(RigidbodyConstraints.FreezeRotation, body.constraints);
+		Assert.False(body.isKinematic);
+	}
+
+	[Fact]
 	public void WinningTheLastLevelShowsTheWonGameScreenThenStartsAgainAtLevelOne()
 	{
 		ToLevel(1);

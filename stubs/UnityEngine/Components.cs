@@ -10,7 +10,8 @@ namespace UnityEngine
 
 	public enum RigidbodyConstraints
 	{
-		None
+		None,
+		FreezeRotation
 	}
 
 	/// <summary>
