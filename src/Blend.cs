@@ -20,11 +20,11 @@ public class Blend : MonoBehaviour {
 	public IEnumerator BlendIn()
 	{
 		_shutter.alpha = 0;
-		var deltaTime = 0f;
-		while (deltaTime < _shutterTime)
+		var timePassed = 0f;
+		while (timePassed < _shutterTime)
 		{
 			_shutter.alpha += (1 / _shutterTime) * Time.deltaTime;
-			deltaTime+= Time.deltaTime;
+			timePassed+= Time.deltaTime;
 			yield return null;
 		}
 		_shutter.alpha = 1;
@@ -38,11 +38,11 @@ public class Blend : MonoBehaviour {
 	public IEnumerator BlendOut()
 	{
 		_shutter.alpha = 1;
-		var deltaTime = 0f;
-		while (deltaTime < _shutterTime)
+		var timePassed = 0f;
+		while (timePassed < _shutterTime)
 		{
 			_shutter.alpha -= (1 / _shutterTime) * Time.deltaTime;
-			deltaTime += Time.deltaTime;
+			timePassed += Time.deltaTime;
 			yield return null;
 		}
 		_shutter.alpha = 0;
@@ -54,11 +54,11 @@ public class Blend : MonoBehaviour {
 	private IEnumerator BlendOutIntro()
 	{
 		_shutter.alpha = 1;
-		var deltaTime = 0f;
-		while (deltaTime < _shutterTime)
+		var timePassed = 0f;
+		while (timePassed < _shutterTime)
 		{
 			_shutter.alpha -= (1 / _shutterTime) * Time.deltaTime;
-			deltaTime += Time.deltaTime;
+			timePassed += Time.deltaTime;
 			yield return null;
 		}
 		_shutter.alpha = 0;
