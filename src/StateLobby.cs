@@ -48,8 +48,7 @@ public class StateLobby : StateMachineBehaviour {
 		// Checks joystick buttons 0 to 14 by Unity's "joystick N button M" key names.
 		for (int n = 0; n < 15; n++)
 		{
-			var test = Input.GetKey("joystick " + controller + " button " + n);
-			if (test == true)
+			if (Input.GetKey("joystick " + controller + " button " + n))
 			{
 				return true;
 			}
